@@ -1,0 +1,63 @@
+namespace Advanced_Tweak_Parser {
+    
+    
+    /// <summary>
+    /// These are the token ids (1001–1025) and the one production id (2001), shared by the
+    /// tokenizer patterns and the analyzer switches. The analyzer casts nodes by these ids, so each
+    /// id must stay unique and keep its kind.
+    /// </summary>
+    internal enum AdvancedTweakConstants {
+        
+        ABOUT = 1001,
+        
+        ADD_RESOURCE_ATTRIBUTE = 1002,
+        
+        ADD_RESOURCE_VALUE = 1003,
+        
+        ADD_WEAPON = 1004,
+        
+        ASSIGNMENT = 1005,
+        
+        ASSIGNMENT_ATTRIBUTE = 1006,
+        
+        AUTHOR = 1007,
+        
+        CHILDREN = 1008,
+        
+        DELETE = 1009,
+        
+        DIRECT_EDIT_ATTRIBUTE = 1010,
+        
+        DIRECT_EDIT_VALUE = 1011,
+        
+        EDIT = 1012,
+        
+        EXPORT = 1013,
+        
+        FILE = 1014,
+        
+        INPUT = 1015,
+        
+        LOG = 1016,
+        
+        MOVE = 1017,
+        
+        NAME = 1018,
+        
+        PARSE = 1019,
+        
+        QUICK = 1020,
+        
+        UPLOAD = 1021,
+        
+        VERSION = 1022,
+        
+        ZIP = 1023,
+        
+        COMMENT = 1024,
+        
+        WHITESPACE = 1025,
+        
+        TWEAK_COMMAND = 2001,
+    }
+}
