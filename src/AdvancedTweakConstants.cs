@@ -2,9 +2,11 @@ namespace Advanced_Tweak_Parser {
     
     
     /// <summary>
-    /// These are the token ids (1001–1025) and the one production id (2001), shared by the
+    /// These are the token ids (1001–1039) and the one production id (2001), shared by the
     /// tokenizer patterns and the analyzer switches. The analyzer casts nodes by these ids, so each
-    /// id must stay unique and keep its kind.
+    /// id must stay unique and keep its kind. After WHITESPACE come the names Program and the
+    /// parser use: aliases of tokens the tokenizer makes, then ids 1026–1039, which no pattern
+    /// produces.
     /// </summary>
     internal enum AdvancedTweakConstants {
         
@@ -57,6 +59,46 @@ namespace Advanced_Tweak_Parser {
         COMMENT = 1024,
         
         WHITESPACE = 1025,
+        
+        OPEN_ATF = FILE,
+        
+        SELECT = EDIT,
+        
+        EDIT_VAR = ASSIGNMENT,
+        
+        EDIT_ATTR = DIRECT_EDIT_VALUE,
+        
+        GET = CHILDREN,
+        
+        KEYWORDMACROSET = QUICK,
+        
+        CLONE = 1026,
+        
+        SWAP = 1027,
+        
+        CONTAINS = 1028,
+        
+        NEXT_ALL = 1029,
+        
+        STATE = 1030,
+        
+        ORIGINAL = 1031,
+        
+        FORIN = 1032,
+        
+        ENDFOR = 1033,
+        
+        LITERAL = 1034,
+        
+        MEND = 1035,
+        
+        KEYWORDMACROUSE = 1036,
+        
+        ATFINFILE = 1037,
+        
+        ATFINFILEEND = 1038,
+        
+        COMMENT2 = 1039,
         
         TWEAK_COMMAND = 2001,
     }

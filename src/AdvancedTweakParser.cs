@@ -37,7 +37,7 @@ namespace Advanced_Tweak_Parser
         {
             ProductionPattern _pattern;
             ProductionPatternAlternative _alt;
-            _pattern = new ProductionPattern((int) ProductionConstants.TWEAK_COMMAND, "TweakCommand");
+            _pattern = new ProductionPattern((int) AdvancedTweakConstants.TWEAK_COMMAND, "TweakCommand");
             _alt = new ProductionPatternAlternative();
             // Max -1 means unbounded. Min 1 makes an empty script a parse error.
             _alt.AddProduction((int) SynteticPatterns.SUBPRODUCTION_1, 1, -1);

@@ -53,9 +53,9 @@ namespace Advanced_Tweak_Parser {
             this.AddPattern(pattern);
             pattern = new TokenPattern(((int)AdvancedTweakConstants.EXPORT), "Export", TokenPattern.PatternType.REGEXP, "(export|x) .+");
             this.AddPattern(pattern);
-            // [^\r]+ stops the path before a carriage return, so a CRLF line does not leave '\r'
-            // in the token. A plain '.+' would also match '\r'.
-            pattern = new TokenPattern(((int)AdvancedTweakConstants.FILE), "File", TokenPattern.PatternType.REGEXP, "(file|f) .[^\\r]+");
+            // [^\r\n]+ stops the path at the end of its line, whether that is "\r\n" or "\n", so
+            // the token holds neither '\r' nor the lines after it.
+            pattern = new TokenPattern(((int)AdvancedTweakConstants.FILE), "File", TokenPattern.PatternType.REGEXP, "(file|f) .[^\\r\\n]+");
             this.AddPattern(pattern);
             // The shape is keyword, identifier, quoted text, parenthesised text without ')', then
             // identifier, e.g. input speed "Top speed" (1-10) maxSpeed.

@@ -144,8 +144,8 @@ namespace Advanced_Tweak_Parser
                 Token PrecendingNode = null, CurrentToken = null, FollowingNode = null;
                 string[] SeperatedVariables = null;
                 string RequestedNode = null;
-                // Neighbour tokens are looked up so a step can tell whether it is the last one
-                // before the next open step or the end of the script.
+                // Neighbour tokens are looked up so an edit step can tell whether it is the last
+                // one of its run of edits.
                 PrecendingNode = CurrentNode != 0 ? (Token)RootNode[CurrentNode - 1] : null;
                 CurrentToken = (Token)RootNode[CurrentNode];
                 FollowingNode = CurrentNode != RootNode.Count - 1 ? (Token)RootNode[CurrentNode + 1] : null;
@@ -201,7 +201,26 @@ namespace Advanced_Tweak_Parser
                                     }
                                 }
                                 break;
-                            case "-=": break;
+                            case "-=":
+                                if (ObjectData[1] == ObjectData2[1]) // If the objects are the same type.
+                                {
+                                    switch (((Type)ObjectData[1]).Name)
+                                    {
+                                        case "Int32":
+                                            if (((Type)ObjectData2[1]).Name != "Single")
+                                            {
+                                                int o = (int)ObjectData[0];
+                                                int v = (int)ObjectData2[0];
+                                                XMLVar.InnerText = (o - v).ToString();
+                                            }
+                                            break;
+                                        case "Single":
+                                            float c = (float)ObjectData[0];
+                                            float m = (float)ObjectData2[0];
+                                            XMLVar.InnerText = (c - m).ToString(); break;
+                                    }
+                                }
+                                break;
                             case "*=":
                                 if (ObjectData[1] == ObjectData2[1]) // If the objects are the same type.
                                 {
@@ -224,13 +243,16 @@ namespace Advanced_Tweak_Parser
                                 break;
                         }
 
-                        // Saves only at the last step before the next open step, or at the end of
-                        // the script, so several edits to one file are written once. Without this
-                        // save, the edits are lost when the next open step replaces Document.
-                        if (((FollowingNode != null && FollowingNode.Id == (int)AdvancedTweakConstants.OPEN_ATF) || CurrentNode == RootNode.Count - 1))
+                        // Saves only at the last edit before a step that is not an edit, or at the
+                        // end of the script, so a run of edits to one file is written once. Without
+                        // this save, the edits are lost when the next open step replaces Document.
+                        if (FollowingNode == null || (FollowingNode.Id != (int)AdvancedTweakConstants.EDIT_VAR && FollowingNode.Id != (int)AdvancedTweakConstants.EDIT_ATTR))
                         {
                             Document.PreserveWhitespace = false;
-                            Document.Save(Loc);
+                            using (XmlWriter Writer = XmlWriter.Create(Loc, xws))
+                            {
+                                Document.Save(Writer);
+                            }
                         }
                         break;
                     case (int)AdvancedTweakConstants.CONTAINS: break;
@@ -335,10 +357,13 @@ namespace Advanced_Tweak_Parser
                         XmlNode XMLAtt = Document.SelectSingleNode("//*[@id = \"" + Variable + "\"]");
                         // Throws if no element has this id or it lacks a Value child.
                         XMLAtt["Value"].InnerText = SeperatedVariables[2];
-                        if (((FollowingNode != null && FollowingNode.Id == (int)AdvancedTweakConstants.OPEN_ATF) || CurrentNode == RootNode.Count - 1))
+                        if (FollowingNode == null || (FollowingNode.Id != (int)AdvancedTweakConstants.EDIT_VAR && FollowingNode.Id != (int)AdvancedTweakConstants.EDIT_ATTR))
                         {
                             Document.PreserveWhitespace = false;
-                            Document.Save(Loc);
+                            using (XmlWriter Writer = XmlWriter.Create(Loc, xws))
+                            {
+                                Document.Save(Writer);
+                            }
                         }
                         break;
                     case (int)AdvancedTweakConstants.SELECT:
@@ -368,8 +393,8 @@ namespace Advanced_Tweak_Parser
                         if (!File.Exists(OpenNode)) return;
 
                         Document = new XmlDocument();
-                        // Whitespace is kept on load, but the save steps turn this off, so saved
-                        // files lose their original formatting.
+                        // Whitespace is kept on load. The save steps turn this off, but they write
+                        // through xws, which does not indent, so saved files keep their formatting.
                         Document.PreserveWhitespace = true;
                         Document.Load(OpenNode);
                         // This automatically saves us the original file,
