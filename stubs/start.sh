@@ -7,8 +7,8 @@ script=$(realpath "${1:?usage: bash stubs/start.sh <script.atwk>}")
 root=$(cd "$(dirname "$0")/.." && pwd)
 run="${TMPDIR:-/tmp}/advanced-tweak-run"
 
-dotnet build "$root/src" -nologo -v q -o "$run/tool" >/dev/null
-dotnet build "$root/stubs/game" -nologo -v q -o "$run/game" >/dev/null
+dotnet build "$root/src" -nologo -v q -clp:ErrorsOnly -o "$run/tool"
+dotnet build "$root/stubs/game" -nologo -v q -clp:ErrorsOnly -o "$run/game"
 
 rm -rf "$run/install"
 mkdir -p "$run/install"
@@ -18,5 +18,7 @@ key="$run/registry/LocalMachine/software/codemasters/worms 4 mayhem"
 mkdir -p "$key"
 echo "<values><value name=\"InstallDir\" type=\"string\">$run/install</value></values>" > "$key/values.xml"
 
+# In a terminal Mono's console driver throws on the tool's Console.BufferHeight = 4096; with
+# TERM=dumb it uses its plain console, as it does for piped output.
 cd "$run/install"
-MONO_REGISTRY_PATH="$run/registry" MONO_IOMAP=all exec mono "$run/tool/Advanced_Tweak_Parser.exe" "$script"
+TERM=dumb MONO_REGISTRY_PATH="$run/registry" MONO_IOMAP=all exec mono "$run/tool/Advanced_Tweak_Parser.exe" "$script"
