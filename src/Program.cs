@@ -6,6 +6,7 @@ using PerCederberg.Grammatica.Runtime;
 using Microsoft.Win32; // For the Registry
 using System.Xml;
 using System.Collections.Generic; // So I can use Dictionaries, and other stuff
+using System.Globalization;
 
 namespace Advanced_Tweak_Parser
 {
@@ -24,8 +25,8 @@ namespace Advanced_Tweak_Parser
         private static Dictionary<string, string> QuickSet = new Dictionary<string, string>();
         /// <summary>
         /// Every data file opened in this run, in open order. Each entry has a ".atwkxml" copy next
-        /// to it that is copied back after the game exits. Opening the same file twice adds it
-        /// twice.
+        /// to it that is copied back after the game exits. A file opened twice is listed, and
+        /// backed up, once.
         /// </summary>
         private static List<string> FileList = new List<string>();
         /// <summary>
@@ -108,7 +109,7 @@ namespace Advanced_Tweak_Parser
         /// <summary>
         /// Returns {value, Type}, trying int, then float, then bool. Text that is none of these
         /// gives {null, null}. "5" is an int, so "5" and "5.0" differ in type, and arithmetic
-        /// between them is skipped.
+        /// between them is skipped. Floats take '.' as the decimal separator in every culture.
         /// </summary>
         private static object[] GetValueType(string input)
         {
@@ -116,7 +117,7 @@ namespace Advanced_Tweak_Parser
             {
                 return new object[] { i, typeof(int) };
             }
-            else if (float.TryParse(input, out float f))
+            else if (float.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float f))
             {
                 return new object[] { f, typeof(float) };
             }
@@ -175,11 +176,11 @@ namespace Advanced_Tweak_Parser
                             case "=": XMLVar.InnerText = SeperatedVariables[2]; break;
                             case "+=":
                                 // Type objects are compared by reference. Two non-numeric texts
-                                // both give null and count as equal, and then the cast below
-                                // throws.
+                                // both give null and count as equal, and then the switch below
+                                // matches no case, so the value is left as it is.
                                 if (ObjectData[1] == ObjectData2[1]) // If the objects are the same type.
                                 {
-                                    switch (((Type)ObjectData[1]).Name)
+                                    switch (((Type)ObjectData[1])?.Name)
                                     {
                                         case "Int32":
                                             // Always true once both types are Int32.
@@ -195,16 +196,15 @@ namespace Advanced_Tweak_Parser
                                         case "Single":
                                             float c = (float)ObjectData[0];
                                             float m = (float)ObjectData2[0];
-                                            // Float results are written with the current culture,
-                                            // so the decimal separator may be a comma.
-                                            XMLVar.InnerText = (c + m).ToString(); break;
+                                            // Float results are written with '.' whatever the culture.
+                                            XMLVar.InnerText = (c + m).ToString(CultureInfo.InvariantCulture); break;
                                     }
                                 }
                                 break;
                             case "-=":
                                 if (ObjectData[1] == ObjectData2[1]) // If the objects are the same type.
                                 {
-                                    switch (((Type)ObjectData[1]).Name)
+                                    switch (((Type)ObjectData[1])?.Name)
                                     {
                                         case "Int32":
                                             if (((Type)ObjectData2[1]).Name != "Single")
@@ -217,14 +217,14 @@ namespace Advanced_Tweak_Parser
                                         case "Single":
                                             float c = (float)ObjectData[0];
                                             float m = (float)ObjectData2[0];
-                                            XMLVar.InnerText = (c - m).ToString(); break;
+                                            XMLVar.InnerText = (c - m).ToString(CultureInfo.InvariantCulture); break;
                                     }
                                 }
                                 break;
                             case "*=":
                                 if (ObjectData[1] == ObjectData2[1]) // If the objects are the same type.
                                 {
-                                    switch (((Type)ObjectData[1]).Name)
+                                    switch (((Type)ObjectData[1])?.Name)
                                     {
                                         case "Int32":
                                             if (((Type)ObjectData2[1]).Name != "Single")
@@ -237,7 +237,7 @@ namespace Advanced_Tweak_Parser
                                         case "Single":
                                             float c = (float)ObjectData[0];
                                             float m = (float)ObjectData2[0];
-                                            XMLVar.InnerText = (c * m).ToString(); break;
+                                            XMLVar.InnerText = (c * m).ToString(CultureInfo.InvariantCulture); break;
                                     }
                                 }
                                 break;
@@ -389,8 +389,16 @@ namespace Advanced_Tweak_Parser
                         if (!IsInsideFolder(OpenNode, W4DataDir)) return;
                         Loc = OpenNode;
 
-                        // A missing file also ends everything. Loc has already moved to it.
-                        if (!File.Exists(OpenNode)) return;
+                        // A missing file also ends everything, once the files edited so far are put
+                        // back. Loc has already moved to it.
+                        if (!File.Exists(OpenNode))
+                        {
+                            foreach (string OriginalFile in FileList)
+                            {
+                                File.Copy(OriginalFile + ".atwkxml", OriginalFile, true);
+                            }
+                            return;
+                        }
 
                         Document = new XmlDocument();
                         // Whitespace is kept on load. The save steps turn this off, but they write
@@ -399,8 +407,13 @@ namespace Advanced_Tweak_Parser
                         Document.Load(OpenNode);
                         // This automatically saves us the original file,
                         // so we don't have a clutter of files everywhere.
-                        File.Copy(OpenNode, OpenNode + ".atwkxml", true);
-                        FileList.Add(OpenNode);
+                        // Only the first open in a run copies it, so opening the file again after
+                        // edits were saved to it keeps the original in the backup.
+                        if (!FileList.Contains(OpenNode))
+                        {
+                            File.Copy(OpenNode, OpenNode + ".atwkxml", true);
+                            FileList.Add(OpenNode);
+                        }
                         break;
                     case (int)AdvancedTweakConstants.ORIGINAL: break;
                     case (int)AdvancedTweakConstants.FORIN: break;

@@ -30,7 +30,7 @@ namespace Advanced_Tweak_Parser.Tests
                 "<values><value name=\"InstallDir\" type=\"string\">" + Install + "</value></values>");
         }
 
-        private string Run(string scriptFile)
+        private string Run(string scriptFile, string locale = "C")
         {
             ProcessStartInfo Info = new ProcessStartInfo("mono", "\"" + Path.Combine(Built, "Advanced_Tweak_Parser.exe") + "\" \"" + scriptFile + "\"")
             {
@@ -41,6 +41,7 @@ namespace Advanced_Tweak_Parser.Tests
             };
             Info.EnvironmentVariables["MONO_IOMAP"] = "all";
             Info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
+            Info.EnvironmentVariables["LC_ALL"] = locale;
             using (Process Tool = Process.Start(Info))
             {
                 Tool.StandardInput.WriteLine();
@@ -51,13 +52,15 @@ namespace Advanced_Tweak_Parser.Tests
             }
         }
 
-        [Fact]
-        public void ExampleEditsTheDataTheGameLoadsThenPutsItBack()
+        [Theory]
+        [InlineData("C")]
+        [InlineData("de_DE.UTF-8")] // A comma is this culture's decimal separator.
+        public void ExampleEditsTheDataTheGameLoadsThenPutsItBack(string locale)
         {
             string DataFile = Path.Combine(Install, "data", "weapons.xml");
             string Original = File.ReadAllText(DataFile);
 
-            string Output = Run(Path.Combine(Built, "Mod.atwk"));
+            string Output = Run(Path.Combine(Built, "Mod.atwk"), locale);
 
             // The last edit is followed by "children Grenade", and the game still sees every edit.
             Assert.Contains("Game stand-in", Output);
@@ -70,6 +73,18 @@ namespace Advanced_Tweak_Parser.Tests
             Assert.Contains("    Bazooka.Damage = 65\n", Output);
             Assert.Equal(Original, File.ReadAllText(DataFile));
             Assert.True(File.Exists(DataFile + ".atwkxml"));
+        }
+
+        [Fact]
+        public void OpeningAFileAgainKeepsTheOriginalForTheRestore()
+        {
+            string DataFile = Path.Combine(Install, "data", "weapons.xml");
+            string Original = File.ReadAllText(DataFile);
+            string ScriptFile = Path.Combine(Install, "..", "Twice.atwk");
+            File.WriteAllText(ScriptFile, "file weapons.xml\nedit Bazooka\nDamage = 60\nfile weapons.xml\nedit Grenade\nDamage = 1\n");
+
+            Assert.Contains("<Damage>1</Damage>", Run(ScriptFile));
+            Assert.Equal(Original, File.ReadAllText(DataFile));
         }
 
         [Theory]
