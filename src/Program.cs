@@ -83,9 +83,9 @@ namespace Advanced_Tweak_Parser
                 {
                     Parse(args[0]);
                 }
-                catch (Exception argumentOutOfRangeException)
+                catch (Exception exception)
                 {
-                    Console.WriteLine(argumentOutOfRangeException.Message);
+                    Console.WriteLine(exception.Message);
                     Console.ReadLine();
                 }
             }
