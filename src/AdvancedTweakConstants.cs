@@ -4,9 +4,8 @@ namespace Advanced_Tweak_Parser {
     /// <summary>
     /// These are the token ids (1001–1039) and the one production id (2001), shared by the
     /// tokenizer patterns and the analyzer switches. The analyzer casts nodes by these ids, so each
-    /// id must stay unique and keep its kind. After WHITESPACE come the names Program and the
-    /// parser use: aliases of tokens the tokenizer makes, then ids 1026–1039, which no pattern
-    /// produces.
+    /// id must stay unique and keep its kind. Ids 1026–1039, which Program and the parser name,
+    /// are made by no pattern.
     /// </summary>
     internal enum AdvancedTweakConstants {
         
@@ -59,18 +58,6 @@ namespace Advanced_Tweak_Parser {
         COMMENT = 1024,
         
         WHITESPACE = 1025,
-        
-        OPEN_ATF = FILE,
-        
-        SELECT = EDIT,
-        
-        EDIT_VAR = ASSIGNMENT,
-        
-        EDIT_ATTR = DIRECT_EDIT_VALUE,
-        
-        GET = CHILDREN,
-        
-        KEYWORDMACROSET = QUICK,
         
         CLONE = 1026,
         

@@ -159,7 +159,7 @@ namespace Advanced_Tweak_Parser
                     case (int)AdvancedTweakConstants.DELETE: break;
                     case (int)AdvancedTweakConstants.CLONE: break;
                     case (int)AdvancedTweakConstants.SWAP: break;
-                    case (int)AdvancedTweakConstants.EDIT_VAR:
+                    case (int)AdvancedTweakConstants.ASSIGNMENT:
                         // [0] = Variable; [1] = Operator; [2] = Value;
                         SeperatedVariables = RequestedNode.Split(new char[] { ' ' }, 3);
                         foreach (string Quickset in QuickSet.Keys)
@@ -246,7 +246,7 @@ namespace Advanced_Tweak_Parser
                         // Saves only at the last edit before a step that is not an edit, or at the
                         // end of the script, so a run of edits to one file is written once. Without
                         // this save, the edits are lost when the next open step replaces Document.
-                        if (FollowingNode == null || (FollowingNode.Id != (int)AdvancedTweakConstants.EDIT_VAR && FollowingNode.Id != (int)AdvancedTweakConstants.EDIT_ATTR))
+                        if (FollowingNode == null || (FollowingNode.Id != (int)AdvancedTweakConstants.ASSIGNMENT && FollowingNode.Id != (int)AdvancedTweakConstants.DIRECT_EDIT_VALUE))
                         {
                             Document.PreserveWhitespace = false;
                             using (XmlWriter Writer = XmlWriter.Create(Loc, xws))
@@ -256,7 +256,7 @@ namespace Advanced_Tweak_Parser
                         }
                         break;
                     case (int)AdvancedTweakConstants.CONTAINS: break;
-                    case (int)AdvancedTweakConstants.GET:
+                    case (int)AdvancedTweakConstants.CHILDREN:
                         SeperatedVariables = RequestedNode.Split(new char[] { ' ' }, 2);
                         // Throws on a missing or empty argument. A leading '@' lists children of
                         // every element with that name; otherwise it lists children of the element
@@ -345,7 +345,7 @@ namespace Advanced_Tweak_Parser
 
                         break;
                     case (int)AdvancedTweakConstants.NEXT_ALL: break;
-                    case (int)AdvancedTweakConstants.EDIT_ATTR:
+                    case (int)AdvancedTweakConstants.DIRECT_EDIT_VALUE:
                         SeperatedVariables = RequestedNode.Split(new char[] { ' ' }, 3);
                         foreach (string Quickset in QuickSet.Keys)
                         {
@@ -357,7 +357,7 @@ namespace Advanced_Tweak_Parser
                         XmlNode XMLAtt = Document.SelectSingleNode("//*[@id = \"" + Variable + "\"]");
                         // Throws if no element has this id or it lacks a Value child.
                         XMLAtt["Value"].InnerText = SeperatedVariables[2];
-                        if (FollowingNode == null || (FollowingNode.Id != (int)AdvancedTweakConstants.EDIT_VAR && FollowingNode.Id != (int)AdvancedTweakConstants.EDIT_ATTR))
+                        if (FollowingNode == null || (FollowingNode.Id != (int)AdvancedTweakConstants.ASSIGNMENT && FollowingNode.Id != (int)AdvancedTweakConstants.DIRECT_EDIT_VALUE))
                         {
                             Document.PreserveWhitespace = false;
                             using (XmlWriter Writer = XmlWriter.Create(Loc, xws))
@@ -366,7 +366,7 @@ namespace Advanced_Tweak_Parser
                             }
                         }
                         break;
-                    case (int)AdvancedTweakConstants.SELECT:
+                    case (int)AdvancedTweakConstants.EDIT:
                         SeperatedVariables = RequestedNode.Split(new char[] { ' ' }, 2);
                         foreach (string Quickset in QuickSet.Keys)
                         {
@@ -377,7 +377,7 @@ namespace Advanced_Tweak_Parser
                         Node = Document.SelectSingleNode("//*[@id = \"" + SeperatedVariables[1] + "\"]");
                         break;
                     case (int)AdvancedTweakConstants.STATE: break;
-                    case (int)AdvancedTweakConstants.OPEN_ATF:
+                    case (int)AdvancedTweakConstants.FILE:
                         // [0] = Action; [1] = File;
                         SeperatedVariables = RequestedNode.Split(new char[] { ' ' }, 2);
                         // The file name may contain spaces, since the split stops after the first
@@ -421,7 +421,7 @@ namespace Advanced_Tweak_Parser
                     case (int)AdvancedTweakConstants.LITERAL: break;
                     case (int)AdvancedTweakConstants.MEND: break;
                     case (int)AdvancedTweakConstants.KEYWORDMACROUSE: break;
-                    case (int)AdvancedTweakConstants.KEYWORDMACROSET:
+                    case (int)AdvancedTweakConstants.QUICK:
                         // [0] = Operator; [1] = AtwkMacro; [2] = After;
                         SeperatedVariables = RequestedNode.Split(new char[] { ' ' }, 3);
                         QuickSet[SeperatedVariables[1]] = SeperatedVariables[2];

@@ -22,9 +22,9 @@ namespace Advanced_Tweak_Parser.Tests
                 "#WindSpeed = 4", "children Bazooka", "children @Weapon", "// a comment"
             };
             AdvancedTweakConstants[] ids = {
-                AdvancedTweakConstants.KEYWORDMACROSET, AdvancedTweakConstants.OPEN_ATF, AdvancedTweakConstants.SELECT,
-                AdvancedTweakConstants.EDIT_VAR, AdvancedTweakConstants.EDIT_VAR, AdvancedTweakConstants.EDIT_ATTR,
-                AdvancedTweakConstants.GET, AdvancedTweakConstants.GET
+                AdvancedTweakConstants.QUICK, AdvancedTweakConstants.FILE, AdvancedTweakConstants.EDIT,
+                AdvancedTweakConstants.ASSIGNMENT, AdvancedTweakConstants.ASSIGNMENT, AdvancedTweakConstants.DIRECT_EDIT_VALUE,
+                AdvancedTweakConstants.CHILDREN, AdvancedTweakConstants.CHILDREN
             };
 
             Node root = Parse(string.Join(lineEnd, lines) + lineEnd);
