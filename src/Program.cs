@@ -275,10 +275,8 @@ namespace Advanced_Tweak_Parser
                                 {
                                     if (Child.ParentNode.Attributes.Count > 0)
                                     {
-                                        // "+=" on TempStr together with "TempStr +" doubles the
-                                        // prefix, but TempStr is empty here, so the result is the
-                                        // same. The "id" attribute must exist, or this throws.
-                                        TempStr += TempStr + "    " + Child.ParentNode.Attributes["id"].Value + "." + Child.Name;
+                                        // The "id" attribute must exist, or this throws.
+                                        TempStr += "    " + Child.ParentNode.Attributes["id"].Value + "." + Child.Name;
                                     }
                                     foreach (XmlAttribute Attributes in Child.Attributes)
                                     {
@@ -287,7 +285,7 @@ namespace Advanced_Tweak_Parser
                                 }
                                 else
                                 {
-                                    TempStr += TempStr + "    " + Child.ParentNode.Attributes["id"].Value + "." + Child.Name + " = " + Child.InnerText;
+                                    TempStr += "    " + Child.ParentNode.Attributes["id"].Value + "." + Child.Name + " = " + Child.InnerText;
                                 }
 
                                 if (Child["Value"] != null && Child["Value"].InnerText != "")
