@@ -142,12 +142,11 @@ namespace Advanced_Tweak_Parser
             Node RootNode = Parser.Parse();
             for (int CurrentNode = 0; CurrentNode < RootNode.Count; CurrentNode++)
             {
-                Token PrecendingNode = null, CurrentToken = null, FollowingNode = null;
+                Token CurrentToken = null, FollowingNode = null;
                 string[] SeperatedVariables = null;
                 string RequestedNode = null;
-                // Neighbour tokens are looked up so an edit step can tell whether it is the last
-                // one of its run of edits.
-                PrecendingNode = CurrentNode != 0 ? (Token)RootNode[CurrentNode - 1] : null;
+                // The following token is looked up so an edit step can tell whether it is the
+                // last one of its run of edits.
                 CurrentToken = (Token)RootNode[CurrentNode];
                 FollowingNode = CurrentNode != RootNode.Count - 1 ? (Token)RootNode[CurrentNode + 1] : null;
                 RequestedNode = CurrentToken.Image;
